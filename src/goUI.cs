@@ -1,0 +1,53 @@
+using UnityEngine;
+using UnionAssets.FLE;
+
+public class goUI : MonoBehaviour {
+
+	private const string LEADERBOARD_NAME = "leaderboard_best_scores";
+	private const string LEADERBOARD_ID = "YOUR_LEADERBOARD_ID";
+	private int scoreTD;
+	private int score;
+	private int scoreVR;
+	private int scoreSet;
+	public UILabel scoreLabel;
+	public UILabel debugLabel;
+	
+	void Start()
+	{
+				// tempScore is this round's score. Adding it to tSScore on every load of this
+				// screen grows the saved running total.
+				scoreSet = PlayerPrefs.GetInt("tempScore");
+				score = PlayerPrefs.GetInt("tSScore");
+				scoreVR = score + scoreSet;
+				PlayerPrefs.SetInt("tSScore", scoreVR); 
+				// Shows the round's score as read, before the increment below.
+				scoreLabel.text=string.Empty + scoreSet;
+
+				// The listener is registered before submitting so the score_submited result
+				// reaches OnScoreSubmited.
+				SA_Singleton<GooglePlayManager>.instance.addEventListener("score_submited", OnScoreSubmited);
+				if(GooglePlayConnection.state == GPConnectionState.STATE_CONNECTED) {
+						scoreSet++;
+						SA_Singleton<GooglePlayManager>.instance.SubmitScore(LEADERBOARD_NAME, scoreSet);
+				} else {
+						SA_Singleton<GooglePlayConnection>.instance.connect();
+						scoreSet++;
+						SA_Singleton<GooglePlayManager>.instance.SubmitScore(LEADERBOARD_NAME, scoreSet);
+				}
+		}
+
+		private void OnScoreSubmited(CEvent e) {
+				GooglePlayResult result = e.data as GooglePlayResult;
+				debugLabel.text = "Score Submited:  " + result.message;
+		}
+
+		public void gameReplay()
+		{
+				Application.LoadLevel("_game");
+		}
+
+		public void goHome()
+		{
+				Application.LoadLevel("_home");
+		}
+}
