@@ -1,0 +1,341 @@
+// Stand-in for the Android plug-in: Google Play Games (sign-in, leaderboards, achievements, game
+// requests), AdMob ads, native dialogs, pop-ups and the status bar. No Google service or ad server
+// is reached: these are the types and members that the game's scripts call, kept as plain
+// objects on the engine stand-in.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnionAssets.FLE;
+
+namespace UnionAssets.FLE
+{
+	public class CEvent
+	{
+		public string name;
+		public object data;
+		public object dispatcher;
+	}
+
+	/// <summary>
+	/// Listeners kept per event name, with or without the event.
+	/// </summary>
+	public class EventDispatcher : MonoBehaviour
+	{
+		readonly Dictionary<string, List<Delegate>> listeners = new Dictionary<string, List<Delegate>>();
+
+		public void addEventListener(string eventName, Action handler)
+		{
+			Listeners(eventName).Add(handler);
+		}
+
+		public void addEventListener(string eventName, Action<CEvent> handler)
+		{
+			Listeners(eventName).Add(handler);
+		}
+
+		public void removeEventListener(string eventName, Action handler)
+		{
+			Listeners(eventName).Remove(handler);
+		}
+
+		public void removeEventListener(string eventName, Action<CEvent> handler)
+		{
+			Listeners(eventName).Remove(handler);
+		}
+
+		public void dispatch(string eventName, object data = null)
+		{
+			foreach (Delegate handler in Listeners(eventName).ToList())
+			{
+				if (handler is Action plain)
+					plain();
+				else
+					((Action<CEvent>)handler)(new CEvent { name = eventName, data = data, dispatcher = this });
+			}
+		}
+
+		List<Delegate> Listeners(string eventName)
+		{
+			if (!listeners.ContainsKey(eventName)) listeners[eventName] = new List<Delegate>();
+			return listeners[eventName];
+		}
+	}
+}
+
+/// <summary>
+/// One object of T that survives scene loads, made on first use.
+/// </summary>
+public class SA_Singleton<T> : EventDispatcher where T : Component, new()
+{
+	static T made;
+
+	public static T instance
+	{
+		get
+		{
+			if (IsDestroyed)
+			{
+				GameObject go = new GameObject(typeof(T).Name);
+				DontDestroyOnLoad(go);
+				made = go.AddComponent<T>();
+			}
+			return made;
+		}
+	}
+
+	public static bool IsDestroyed
+	{
+		get { return made == null || made.gameObject.destroyed; }
+	}
+}
+
+public enum GPConnectionState
+{
+	STATE_DISCONNECTED,
+	STATE_CONNECTED
+}
+
+public enum GP_ConnectionResultCode
+{
+	SUCCESS,
+	SIGN_IN_REQUIRED
+}
+
+public class GooglePlayConnectionResult
+{
+	public GP_ConnectionResultCode code;
+
+	public bool IsSuccess
+	{
+		get { return code == GP_ConnectionResultCode.SUCCESS; }
+	}
+}
+
+public class GooglePlayResult
+{
+	public bool isSuccess;
+	public string message;
+}
+
+public class GP_GamesResult : GooglePlayResult
+{
+	public string achievementId;
+}
+
+public class GooglePlayGiftRequestResult
+{
+	public string code;
+}
+
+public class GooglePlayerTemplate
+{
+	public string name;
+	public Texture icon;
+}
+
+public class GPGameRequest
+{
+	public string playload;
+}
+
+public class GPAchievement
+{
+	public string id;
+	public string name;
+	public string description;
+	public string type;
+	public string state;
+	public int currentSteps;
+	public int totalSteps;
+}
+
+public enum GPBoardTimeSpan
+{
+	ALL_TIME
+}
+
+public enum GPCollectionType
+{
+	GLOBAL
+}
+
+public class GPScore
+{
+	public long score;
+}
+
+public class GPLeaderBoard
+{
+	public string id;
+	public GPScore playerScore = new GPScore();
+
+	public GPScore GetCurrentPlayerScore(GPBoardTimeSpan timeSpan, GPCollectionType collection)
+	{
+		return playerScore;
+	}
+}
+
+public class GooglePlayConnection : SA_Singleton<GooglePlayConnection>
+{
+	public const string PLAYER_CONNECTED = "player_connected";
+	public const string PLAYER_DISCONNECTED = "player_disconnected";
+
+	public static event Action<GooglePlayConnectionResult> ActionConnectionResultReceived;
+
+	GPConnectionState connectionState = GPConnectionState.STATE_DISCONNECTED;
+
+	public static GPConnectionState state
+	{
+		get { return instance.connectionState; }
+	}
+
+	public void connect()
+	{
+	}
+
+	public void connect(string accountName)
+	{
+	}
+
+	public void disconnect()
+	{
+	}
+}
+
+public class GooglePlayManager : SA_Singleton<GooglePlayManager>
+{
+	public const string SCORE_SUBMITED = "score_submited";
+	public const string SCORE_REQUEST_RECEIVED = "score_request_received";
+	public const string LEADERBOARD_DATA_LOADED = "leaderboard_data_loaded";
+	public const string ACHIEVEMENT_UPDATED = "achievement_updated";
+	public const string ACHIEVEMENTS_LOADED = "achievements_loaded";
+	public const string SEND_GIFT_RESULT_RECEIVED = "send_gift_result_received";
+	public const string PENDING_GAME_REQUEST_DETECTED = "pending_game_request_detected";
+	public const string GAME_REQUSTES_ACCEPTED = "game_requests_accepted";
+
+	public static event Action<string> ActionOAuthTokenLoaded;
+	public static event Action<List<string>> ActionAvailableDeviceAccountsLoaded;
+
+	public GooglePlayerTemplate player;
+	public string currentAccount;
+	public string loadedAuthToken;
+	public List<string> deviceGoogleAccountList = new List<string>();
+	public Dictionary<string, GPAchievement> achievements = new Dictionary<string, GPAchievement>();
+	readonly Dictionary<string, GPLeaderBoard> leaderBoards = new Dictionary<string, GPLeaderBoard>();
+
+	public GPLeaderBoard GetLeaderBoard(string leaderboardId)
+	{
+		return leaderBoards.TryGetValue(leaderboardId, out GPLeaderBoard board) ? board : null;
+	}
+
+	public GPAchievement GetAchievement(string achievementId)
+	{
+		return achievements.TryGetValue(achievementId, out GPAchievement achievement) ? achievement : null;
+	}
+
+	public void SubmitScore(string leaderboardName, int score)
+	{
+	}
+
+	public void LoadLeaderBoards()
+	{
+	}
+
+	public void ShowLeaderBoardsUI()
+	{
+	}
+
+	public void ShowLeaderBoardById(string leaderboardId)
+	{
+	}
+
+	public void ShowAchievementsUI()
+	{
+	}
+
+	public void ShowRequestsAccepDialog()
+	{
+	}
+}
+
+public enum AndroidDialogResult
+{
+	YES,
+	NO
+}
+
+public class AndroidDialog : EventDispatcher
+{
+	public const string COMPLETE_ACTION = "complete_action";
+
+	public event Action<AndroidDialogResult> OnComplete;
+
+	public static AndroidDialog Create(string title, string message)
+	{
+		return Create(title, message, "Yes", "No");
+	}
+
+	public static AndroidDialog Create(string title, string message, string yes, string no)
+	{
+		return new GameObject("AndroidDialog").AddComponent<AndroidDialog>();
+	}
+}
+
+public static class AN_PoupsProxy
+{
+	public static void showMessage(string title, string message)
+	{
+	}
+}
+
+public static class SA_StatusBar
+{
+	public static string text;
+}
+
+public enum GoogleGender
+{
+	Male
+}
+
+public enum AndroidMonth
+{
+	MARCH
+}
+
+public enum GADBannerSize
+{
+	SMART_BANNER
+}
+
+public class AndroidAdMobController : SA_Singleton<AndroidAdMobController>
+{
+	public void Init(string bannersUnitId)
+	{
+	}
+
+	public void SetInterstisialsUnitID(string interstisialsUnitId)
+	{
+	}
+
+	public void SetGender(GoogleGender gender)
+	{
+	}
+
+	public void AddKeyword(string keyword)
+	{
+	}
+
+	public void SetBirthday(int year, AndroidMonth month, int day)
+	{
+	}
+
+	public void TagForChildDirectedTreatment(bool tagForChildDirectedTreatment)
+	{
+	}
+
+	public void CreateAdBanner(TextAnchor anchor, GADBannerSize size)
+	{
+	}
+}

@@ -1,0 +1,153 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Batting, dismissal and the in-game menus, played through the example's scenes with typed
+/// commands. The engine's state is shared, so each test starts the game afresh.
+/// </summary>
+public class GameTests
+{
+	public GameTests()
+	{
+		Host.Start();
+	}
+
+	static void Play(params string[] commands)
+	{
+		foreach (string command in commands) Host.Run(command);
+	}
+
+	static string Text(string name)
+	{
+		return Engine.objects.First(o => o.name == name).GetComponent<UILabel>().text;
+	}
+
+	static bool Shown(string name)
+	{
+		return Engine.objects.First(o => o.name == name).activeSelf;
+	}
+
+	static Vector3 Flight()
+	{
+		return Engine.objects.Last(o => o.tag == "Ball").GetComponent<Rigidbody>().velocity;
+	}
+
+	static int Balls()
+	{
+		return Engine.objects.Count(o => o.tag == "Ball");
+	}
+
+	[Fact]
+	public void HitsScoreAFourAndASix()
+	{
+		Play("click loadGame", "click gameStart", "wait 1", "enter Hittable", "tap", "enter Ground4");
+		Assert.Equal("4", Text("myScoreLable"));
+		Assert.Equal("Got a Four", Text("myFLable"));
+		Play("wait 6", "enter Hittable", "tap", "enter Fence");
+		Assert.Equal("10", Text("myScoreLable"));
+		Assert.Equal("Nice Sixer", Text("myFLable"));
+		Assert.Equal(0, Balls());
+	}
+
+	[Fact]
+	public void KeeperEndsTheInningsWithoutScoring()
+	{
+		Play("click loadGame", "click gameStart", "wait 3", "enter Ground2");
+		Assert.Equal("Just a Run", Text("myFLable"));
+		Play("wait 6", "enter Keeper");
+		Assert.Contains(Text("myFLable"), new[] { "Bowled", "Keeper Caught", "Leg Before Wicket", "Run Out", "Stumped" });
+		Assert.Equal("1", Text("myScoreLable"));
+		Play("wait 2.9");
+		Assert.Equal("_game", Engine.level);
+		Play("wait 0.1");
+		Assert.Equal("_over", Engine.level);
+		Assert.Equal("1", Text("scoreLabel"));
+		Assert.Equal(1, PlayerPrefs.GetInt("tempScore"));
+	}
+
+	[Fact]
+	public void MenusShowPanelsAndLoadScenes()
+	{
+		Play("click loadGame");
+		Assert.True(Shown("startUI"));
+		Assert.False(Shown("gameUI"));
+		Play("click gameStart");
+		Assert.False(Shown("startUI"));
+		Assert.True(Shown("gameUI"));
+		Play("click gamePause");
+		Assert.True(Shown("pauseUI"));
+		Assert.False(Shown("gameUI"));
+		Play("click gameUnPause");
+		Assert.False(Shown("pauseUI"));
+		Assert.True(Shown("gameUI"));
+		Play("wait 3", "enter Ground4", "click gameReplay");
+		Assert.Equal("_game", Engine.level);
+		Assert.Equal("0", Text("myScoreLable"));
+		Play("click goHome");
+		Assert.Equal("_home", Engine.level);
+	}
+
+	[Fact]
+	public void ATapCountsOnlyInTheHitWindow()
+	{
+		Play("click loadGame", "click gameStart", "tap");
+		Assert.Equal(-20, Flight().z);
+		Play("enter Pitch");
+		Assert.Equal(5, Flight().y);
+		Assert.Equal(-12, Flight().z);
+		Play("enter Hittable", "tap");
+		Vector3 hit = Flight();
+		Assert.InRange(hit.z, 15, 40);
+		Play("wait 0.1", "tap");
+		Assert.Equal(hit, Flight());
+	}
+
+	[Fact]
+	public void AMessageClearsTwoSecondsAfterItShows()
+	{
+		Play("click loadGame", "click gameStart", "wait 1.9");
+		Assert.Equal("First Over", Text("myFLable"));
+		Play("wait 0.1");
+		Assert.Equal("", Text("myFLable"));
+		Play("enter Ground4", "wait 1.9");
+		Assert.Equal("Got a Four", Text("myFLable"));
+		Play("wait 0.1");
+		Assert.Equal("", Text("myFLable"));
+	}
+
+	[Fact]
+	public void ABallComesAtOnceThenEverySixSeconds()
+	{
+		Play("click loadGame");
+		Animator bowler = Engine.objects.First(o => o.name == "bowler").GetComponent<Animator>();
+		Assert.Equal("Throw", bowler.state);
+		Assert.Equal(1, Balls());
+		Play("click gameStart", "wait 0.9");
+		Assert.Equal("Throw", bowler.state);
+		Play("wait 0.1");
+		Assert.Equal("Idle", bowler.state);
+		Play("wait 4.9");
+		Assert.Equal(1, Balls());
+		Play("wait 0.1");
+		Assert.Equal("Throw", bowler.state);
+		Assert.Equal(2, Balls());
+		Play("wait 9");
+		Assert.Equal(2, Balls());
+	}
+
+	[Fact]
+	public void PlayIsFrozenBehindTheStartMenuAndWhilePaused()
+	{
+		Play("click loadGame", "wait 10");
+		Assert.Equal(1, Balls());
+		Assert.Equal("First Over", Text("myFLable"));
+		Play("click gameStart", "wait 1", "click gamePause", "wait 10");
+		Assert.Equal(1, Balls());
+		Assert.Equal("First Over", Text("myFLable"));
+		Play("click gameUnPause", "wait 1");
+		Assert.Equal("", Text("myFLable"));
+	}
+}
