@@ -12,7 +12,6 @@ namespace UnionAssets.FLE
 {
 	public class CEvent
 	{
-		public string name;
 		public object data;
 		public object dispatcher;
 	}
@@ -51,7 +50,7 @@ namespace UnionAssets.FLE
 				if (handler is Action plain)
 					plain();
 				else
-					((Action<CEvent>)handler)(new CEvent { name = eventName, data = data, dispatcher = this });
+					((Action<CEvent>)handler)(new CEvent { data = data, dispatcher = this });
 			}
 		}
 
@@ -98,8 +97,7 @@ public enum GPConnectionState
 
 public enum GP_ConnectionResultCode
 {
-	SUCCESS,
-	SIGN_IN_REQUIRED
+	SUCCESS
 }
 
 public class GooglePlayConnectionResult
@@ -167,7 +165,6 @@ public class GPScore
 
 public class GPLeaderBoard
 {
-	public string id;
 	public GPScore playerScore = new GPScore();
 
 	public GPScore GetCurrentPlayerScore(GPBoardTimeSpan timeSpan, GPCollectionType collection)

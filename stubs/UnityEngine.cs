@@ -189,7 +189,6 @@ namespace UnityEngine
 		{
 			T c = new T();
 			c.gameObject = this;
-			c.name = name;
 			components.Add(c);
 			return c;
 		}
