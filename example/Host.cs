@@ -75,8 +75,12 @@ public static class Host
 			Application.LoadLevel(arg);
 			Frames(1);
 			break;
+		case "account":
+			if (arg == null) throw new ArgumentException("account needs a NAME");
+			GooglePlayManager.instance.deviceGoogleAccountList.Add(arg);
+			break;
 		default:
-			return "commands: wait SECONDS, tap, enter TAG, click METHOD, load SCENE\n";
+			return "commands: wait SECONDS, tap, enter TAG, click METHOD, load SCENE, account NAME\n";
 		}
 		return Report();
 	}
@@ -94,7 +98,8 @@ public static class Host
 	}
 
 	/// <summary>
-	/// Runs frames; a level loaded by the last one gets a frame of its own to start.
+	/// Runs frames; a level loaded by one of them gets a frame to start and one for the answers to
+	/// what its Start asked the phone.
 	/// </summary>
 	static void Frames(int count)
 	{
@@ -103,7 +108,7 @@ public static class Host
 			if (Engine.Frame())
 			{
 				shown.Clear();
-				if (i == count - 1) count++;
+				count = Math.Max(count, i + 3);
 			}
 		}
 	}
@@ -159,6 +164,8 @@ public static class Host
 		home.playerLabel = Label("playerLabel");
 		home.tScoreLable = Label("tScoreLable");
 		home.rankLable = Label("rankLable");
+		home.gameObject.AddComponent<timerReset>();
+		Make("leaderboardButton").AddComponent<loadLeader>().playerLabel = Label("leaderboardPlayerLabel");
 	}
 
 	static void Game()
@@ -199,5 +206,6 @@ public static class Host
 		goUI over = Make("goUI").AddComponent<goUI>();
 		over.scoreLabel = Label("scoreLabel");
 		over.debugLabel = Label("debugLabel");
+		over.gameObject.AddComponent<timerReset>();
 	}
 }

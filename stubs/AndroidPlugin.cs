@@ -1,8 +1,10 @@
 // Stand-in for the Android plug-in: Google Play Games (sign-in, leaderboards, achievements, game
 // requests), AdMob ads, native dialogs, pop-ups and the status bar. No Google service or ad server
-// is reached: these are the types and members that the game's scripts call, kept as plain
-// objects on the engine stand-in.
+// is reached: the phone's Google accounts are the ones the example adds, a sign-in answers on the
+// next frame, leaderboards are kept in memory for the run, and the ad and show-UI calls print what
+// they would show.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -97,7 +99,8 @@ public enum GPConnectionState
 
 public enum GP_ConnectionResultCode
 {
-	SUCCESS
+	SUCCESS,
+	INVALID_ACCOUNT
 }
 
 public class GooglePlayConnectionResult
@@ -166,6 +169,7 @@ public class GPScore
 public class GPLeaderBoard
 {
 	public GPScore playerScore = new GPScore();
+	internal readonly Dictionary<string, long> best = new Dictionary<string, long>();
 
 	public GPScore GetCurrentPlayerScore(GPBoardTimeSpan timeSpan, GPCollectionType collection)
 	{
@@ -187,16 +191,42 @@ public class GooglePlayConnection : SA_Singleton<GooglePlayConnection>
 		get { return instance.connectionState; }
 	}
 
+	/// <summary>
+	/// Signs in with the phone's first Google account.
+	/// </summary>
 	public void connect()
 	{
+		connect(GooglePlayManager.instance.deviceGoogleAccountList.FirstOrDefault());
 	}
 
+	/// <summary>
+	/// Signs in with that account; the result comes on the next frame, as from the service.
+	/// </summary>
 	public void connect(string accountName)
 	{
+		StartCoroutine(SignIn(accountName));
+	}
+
+	IEnumerator SignIn(string accountName)
+	{
+		yield return null;
+		GooglePlayManager manager = GooglePlayManager.instance;
+		if (!manager.deviceGoogleAccountList.Contains(accountName))
+		{
+			ActionConnectionResultReceived?.Invoke(new GooglePlayConnectionResult { code = GP_ConnectionResultCode.INVALID_ACCOUNT });
+			yield break;
+		}
+		manager.player = new GooglePlayerTemplate { name = accountName.Split('@')[0], icon = new Texture() };
+		manager.currentAccount = accountName;
+		connectionState = GPConnectionState.STATE_CONNECTED;
+		dispatch(PLAYER_CONNECTED);
+		ActionConnectionResultReceived?.Invoke(new GooglePlayConnectionResult { code = GP_ConnectionResultCode.SUCCESS });
 	}
 
 	public void disconnect()
 	{
+		connectionState = GPConnectionState.STATE_DISCONNECTED;
+		dispatch(PLAYER_DISCONNECTED);
 	}
 }
 
@@ -231,8 +261,20 @@ public class GooglePlayManager : SA_Singleton<GooglePlayManager>
 		return achievements.TryGetValue(achievementId, out GPAchievement achievement) ? achievement : null;
 	}
 
+	/// <summary>
+	/// Keeps the signed-in player's best score on that board.
+	/// </summary>
 	public void SubmitScore(string leaderboardName, int score)
 	{
+		if (GooglePlayConnection.state != GPConnectionState.STATE_CONNECTED)
+		{
+			dispatch(SCORE_SUBMITED, new GooglePlayResult { message = "sign-in required" });
+			return;
+		}
+		if (!leaderBoards.ContainsKey(leaderboardName)) leaderBoards[leaderboardName] = new GPLeaderBoard();
+		Dictionary<string, long> best = leaderBoards[leaderboardName].best;
+		best[currentAccount] = Math.Max(score, best.GetValueOrDefault(currentAccount));
+		dispatch(SCORE_SUBMITED, new GooglePlayResult { isSuccess = true, message = score + " to " + leaderboardName + ", best " + best[currentAccount] });
 	}
 
 	public void LoadLeaderBoards()
@@ -241,6 +283,8 @@ public class GooglePlayManager : SA_Singleton<GooglePlayManager>
 
 	public void ShowLeaderBoardsUI()
 	{
+		string boards = string.Join("; ", leaderBoards.Select(b => b.Key + ": " + string.Join(", ", b.Value.best.Select(p => p.Key.Split('@')[0] + " " + p.Value))));
+		Debug.Log("[Google Play] leaderboards: " + (boards == "" ? "none" : boards));
 	}
 
 	public void ShowLeaderBoardById(string leaderboardId)
@@ -298,7 +342,7 @@ public enum GoogleGender
 
 public enum AndroidMonth
 {
-	MARCH
+	MARCH = 3
 }
 
 public enum GADBannerSize
@@ -306,33 +350,50 @@ public enum GADBannerSize
 	SMART_BANNER
 }
 
+/// <summary>
+/// Keeps the ad settings; no ad is fetched.
+/// </summary>
 public class AndroidAdMobController : SA_Singleton<AndroidAdMobController>
 {
+	public string bannersUnitId;
+	public string interstisialsUnitId;
+	public GoogleGender gender;
+	public List<string> keywords = new List<string>();
+	public DateTime birthday;
+	public bool childDirected;
+
 	public void Init(string bannersUnitId)
 	{
+		this.bannersUnitId = bannersUnitId;
 	}
 
 	public void SetInterstisialsUnitID(string interstisialsUnitId)
 	{
+		this.interstisialsUnitId = interstisialsUnitId;
 	}
 
 	public void SetGender(GoogleGender gender)
 	{
+		this.gender = gender;
 	}
 
 	public void AddKeyword(string keyword)
 	{
+		keywords.Add(keyword);
 	}
 
 	public void SetBirthday(int year, AndroidMonth month, int day)
 	{
+		birthday = new DateTime(year, (int)month, day);
 	}
 
 	public void TagForChildDirectedTreatment(bool tagForChildDirectedTreatment)
 	{
+		childDirected = tagForChildDirectedTreatment;
 	}
 
 	public void CreateAdBanner(TextAnchor anchor, GADBannerSize size)
 	{
+		Debug.Log("[AdMob] banner " + size + " at " + anchor + ", unit " + bannersUnitId);
 	}
 }

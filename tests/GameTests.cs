@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -5,8 +7,8 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// Batting, dismissal and the in-game menus, played through the example's scenes with typed
-/// commands. The engine's state is shared, so each test starts the game afresh.
+/// Batting, dismissal, the menus, game over, home and the leaderboard button, played through the
+/// example's scenes with typed commands. The engine's state is shared, so each test starts the game afresh.
 /// </summary>
 public class GameTests
 {
@@ -18,6 +20,25 @@ public class GameTests
 	static void Play(params string[] commands)
 	{
 		foreach (string command in commands) Host.Run(command);
+	}
+
+	/// <summary>
+	/// What the stand-ins print (banners, boards shown) while the commands run.
+	/// </summary>
+	static string Printed(params string[] commands)
+	{
+		TextWriter console = Console.Out;
+		StringWriter printed = new StringWriter();
+		Console.SetOut(printed);
+		try
+		{
+			Play(commands);
+		}
+		finally
+		{
+			Console.SetOut(console);
+		}
+		return printed.ToString();
 	}
 
 	static string Text(string name)
@@ -149,5 +170,66 @@ public class GameTests
 		Assert.Equal("First Over", Text("myFLable"));
 		Play("click gameUnPause", "wait 1");
 		Assert.Equal("", Text("myFLable"));
+	}
+
+	[Fact]
+	public void GameOverAddsTheInningsToTheTotalAndSubmitsIt()
+	{
+		Play("account ann@example.com", "load _home", "click loadGame", "click gameStart", "enter Ground4", "wait 6", "enter Keeper", "wait 3");
+		Assert.Equal("4", Text("scoreLabel"));
+		Assert.Equal(4, PlayerPrefs.GetInt("tSScore"));
+		Assert.Equal("Score Submited:  5 to leaderboard_best_scores, best 5", Text("debugLabel"));
+		Play("click gameReplay");
+		Assert.Equal("_game", Engine.level);
+	}
+
+	[Fact]
+	public void HomeShowsTheBannerThePlayerAndTheTotal()
+	{
+		Assert.Contains("[AdMob] banner SMART_BANNER at LowerCenter, unit YOUR_BANNER_AD_UNIT_ID", Printed("account ann@example.com", "load _home"));
+		Assert.Equal("ann", Text("playerLabel"));
+		PlayerPrefs.SetInt("tSScore", 7);
+		Play("wait 0.02");
+		Assert.Equal("7", Text("tScoreLable"));
+		Assert.Contains("[Google Play] leaderboards", Printed("click loadleader"));
+		Play("click loadGame");
+		Assert.Equal("_game", Engine.level);
+	}
+
+	[Fact]
+	public void TheLeaderboardButtonNamesThePlayerAndShowsTheBoards()
+	{
+		Play("account ann@example.com", "load _home");
+		Assert.Equal("ann", Text("leaderboardPlayerLabel"));
+		Assert.Contains("[Google Play] leaderboards", Printed("click OnClick"));
+	}
+
+	[Fact]
+	public void TheRunningTotalIsResetOnTheFirstLaunchOnly()
+	{
+		PlayerPrefs.SetInt("tSScore", 7);
+		Play("load _home");
+		Assert.Equal("7", Text("tScoreLable"));
+		PlayerPrefs.SetInt("bootO", 0);
+		Play("load _home");
+		Assert.Equal("0", Text("tScoreLable"));
+	}
+
+	[Fact]
+	public void ASubmitWithNobodySignedInFails()
+	{
+		PlayerPrefs.SetInt("tempScore", 3);
+		Play("load _over");
+		Assert.Equal("Score Submited:  sign-in required", Text("debugLabel"));
+		Assert.Equal(3, PlayerPrefs.GetInt("tSScore"));
+	}
+
+	[Fact]
+	public void AConnectWithNoSuchAccountFailsAndLeavesTheLabel()
+	{
+		Play("wait 1");
+		Assert.Equal(GPConnectionState.STATE_DISCONNECTED, GooglePlayConnection.state);
+		Assert.Equal("Disonnected", Text("playerLabel"));
+		Assert.Equal("Player Disonnected", Text("leaderboardPlayerLabel"));
 	}
 }
