@@ -168,12 +168,14 @@ public class GPScore
 
 public class GPLeaderBoard
 {
-	public GPScore playerScore = new GPScore();
 	internal readonly Dictionary<string, long> best = new Dictionary<string, long>();
 
+	/// <summary>
+	/// The signed-in player's best; the board keeps one time span and collection.
+	/// </summary>
 	public GPScore GetCurrentPlayerScore(GPBoardTimeSpan timeSpan, GPCollectionType collection)
 	{
-		return playerScore;
+		return new GPScore { score = best.GetValueOrDefault(GooglePlayManager.instance.currentAccount ?? "") };
 	}
 }
 
