@@ -41,6 +41,8 @@ public static class Host
 		Engine.scenes["_home"] = Home;
 		Engine.scenes["_game"] = Game;
 		Engine.scenes["_over"] = Over;
+		Engine.scenes["playThis"] = PlayThis;
+		SA_StatusBar.text = null;
 		shown.Clear();
 		Application.LoadLevel("_home");
 		Frames(1);
@@ -69,6 +71,16 @@ public static class Host
 			break;
 		case "click":
 			foreach (GameObject go in Engine.objects.Where(o => o.activeSelf).ToList()) go.SendMessage(arg);
+			Frames(2);
+			break;
+		case "answer":
+			AndroidDialog dialog = Engine.objects.Select(o => o.GetComponent<AndroidDialog>()).LastOrDefault(d => d != null);
+			if (dialog == null || (arg != "yes" && arg != "no")) throw new ArgumentException("answer yes or no to an open dialog");
+			dialog.Answer(arg == "yes" ? AndroidDialogResult.YES : AndroidDialogResult.NO);
+			Frames(2);
+			break;
+		case "push":
+			GooglePlayManager.instance.Receive(arg, string.Join(' ', words.Skip(2)));
 			Frames(1);
 			break;
 		case "load":
@@ -80,7 +92,7 @@ public static class Host
 			GooglePlayManager.instance.deviceGoogleAccountList.Add(arg);
 			break;
 		default:
-			return "commands: wait SECONDS, tap, enter TAG, click METHOD, load SCENE, account NAME\n";
+			return "commands: wait SECONDS, tap, enter TAG, click METHOD, load SCENE, account NAME, answer yes|no, push EVENT [VALUE]\n";
 		}
 		return Report();
 	}
@@ -98,8 +110,8 @@ public static class Host
 	}
 
 	/// <summary>
-	/// Runs frames; a level loaded by one of them gets a frame to start and one for the answers to
-	/// what its Start asked the phone.
+	/// Runs frames; a level loaded by one of them gets a frame to start, one for the answers to
+	/// what its Start asked the phone and one to show them.
 	/// </summary>
 	static void Frames(int count)
 	{
@@ -108,7 +120,7 @@ public static class Host
 			if (Engine.Frame())
 			{
 				shown.Clear();
-				count = Math.Max(count, i + 3);
+				count = Math.Max(count, i + 4);
 			}
 		}
 	}
@@ -125,7 +137,9 @@ public static class Host
 			if (go.GetComponent<UILabel>() != null) now.Add(new KeyValuePair<string, string>(go.name, go.GetComponent<UILabel>().text));
 			if (panels.Contains(go)) now.Add(new KeyValuePair<string, string>(go.name, go.activeSelf ? "shown" : "hidden"));
 			if (go.GetComponent<Animator>() != null) now.Add(new KeyValuePair<string, string>(go.name, go.GetComponent<Animator>().state));
+			if (go.GetComponent<Renderer>() != null) now.Add(new KeyValuePair<string, string>(go.name, go.GetComponent<Renderer>().material.mainTexture.name));
 		}
+		if (SA_StatusBar.text != null) now.Add(new KeyValuePair<string, string>("status", SA_StatusBar.text));
 		List<GameObject> balls = Engine.objects.Where(o => o.tag == "Ball").ToList();
 		if (Engine.level == "_game") now.Add(new KeyValuePair<string, string>("balls in play", balls.Count.ToString()));
 		if (balls.Count > 0) now.Add(new KeyValuePair<string, string>("ball", balls.Last().GetComponent<Rigidbody>().velocity.ToString()));
@@ -207,5 +221,14 @@ public static class Host
 		over.scoreLabel = Label("scoreLabel");
 		over.debugLabel = Label("debugLabel");
 		over.gameObject.AddComponent<timerReset>();
+	}
+
+	static void PlayThis()
+	{
+		playThis screen = Make("playThis").AddComponent<playThis>();
+		screen.avatar = Make("avatar");
+		screen.avatar.AddComponent<Renderer>().material = new Material { mainTexture = new Texture { name = "own texture" } };
+		screen.connectButton = Make("connectButton");
+		screen.playerLabel = Label("playerLabel");
 	}
 }

@@ -1,8 +1,8 @@
 // Stand-in for the Android plug-in: Google Play Games (sign-in, leaderboards, achievements, game
 // requests), AdMob ads, native dialogs, pop-ups and the status bar. No Google service or ad server
 // is reached: the phone's Google accounts are the ones the example adds, a sign-in answers on the
-// next frame, leaderboards are kept in memory for the run, and the ad and show-UI calls print what
-// they would show.
+// next frame, leaderboards are kept in memory for the run, the ad and show-UI calls, dialogs and
+// pop-ups print what they would show, and the example answers dialogs and sends the notifications.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -218,7 +218,8 @@ public class GooglePlayConnection : SA_Singleton<GooglePlayConnection>
 			ActionConnectionResultReceived?.Invoke(new GooglePlayConnectionResult { code = GP_ConnectionResultCode.INVALID_ACCOUNT });
 			yield break;
 		}
-		manager.player = new GooglePlayerTemplate { name = accountName.Split('@')[0], icon = new Texture() };
+		string name = accountName.Split('@')[0];
+		manager.player = new GooglePlayerTemplate { name = name, icon = new Texture { name = name + "'s icon" } };
 		manager.currentAccount = accountName;
 		connectionState = GPConnectionState.STATE_CONNECTED;
 		dispatch(PLAYER_CONNECTED);
@@ -252,6 +253,7 @@ public class GooglePlayManager : SA_Singleton<GooglePlayManager>
 	public List<string> deviceGoogleAccountList = new List<string>();
 	public Dictionary<string, GPAchievement> achievements = new Dictionary<string, GPAchievement>();
 	readonly Dictionary<string, GPLeaderBoard> leaderBoards = new Dictionary<string, GPLeaderBoard>();
+	readonly List<GPGameRequest> pendingGameRequests = new List<GPGameRequest>();
 
 	public GPLeaderBoard GetLeaderBoard(string leaderboardId)
 	{
@@ -279,26 +281,89 @@ public class GooglePlayManager : SA_Singleton<GooglePlayManager>
 		dispatch(SCORE_SUBMITED, new GooglePlayResult { isSuccess = true, message = score + " to " + leaderboardName + ", best " + best[currentAccount] });
 	}
 
+	/// <summary>
+	/// Answers with the boards kept for the run; with nobody signed in it fails.
+	/// </summary>
 	public void LoadLeaderBoards()
 	{
+		bool connected = GooglePlayConnection.state == GPConnectionState.STATE_CONNECTED;
+		dispatch(LEADERBOARD_DATA_LOADED, new GooglePlayResult { isSuccess = connected, message = connected ? leaderBoards.Count + " leaderboards loaded" : "sign-in required" });
 	}
 
 	public void ShowLeaderBoardsUI()
 	{
-		string boards = string.Join("; ", leaderBoards.Select(b => b.Key + ": " + string.Join(", ", b.Value.best.Select(p => p.Key.Split('@')[0] + " " + p.Value))));
+		string boards = string.Join("; ", leaderBoards.Keys.Select(Scores));
 		Debug.Log("[Google Play] leaderboards: " + (boards == "" ? "none" : boards));
 	}
 
 	public void ShowLeaderBoardById(string leaderboardId)
 	{
+		Debug.Log("[Google Play] leaderboard " + Scores(leaderboardId));
+	}
+
+	string Scores(string leaderboardId)
+	{
+		GPLeaderBoard board = GetLeaderBoard(leaderboardId);
+		return leaderboardId + ": " + (board == null ? "no scores" : string.Join(", ", board.best.Select(p => p.Key.Split('@')[0] + " " + p.Value)));
 	}
 
 	public void ShowAchievementsUI()
 	{
+		string list = string.Join("; ", achievements.Values.Select(a => a.name + " steps " + a.currentSteps));
+		Debug.Log("[Google Play] achievements: " + (list == "" ? "none" : list));
 	}
 
+	/// <summary>
+	/// The player accepts every pending game request.
+	/// </summary>
 	public void ShowRequestsAccepDialog()
 	{
+		List<GPGameRequest> accepted = pendingGameRequests.ToList();
+		pendingGameRequests.Clear();
+		dispatch(GAME_REQUSTES_ACCEPTED, accepted);
+	}
+
+	/// <summary>
+	/// What the service sends on its own (the example's push): a score submitted (BOARD SCORE), an
+	/// achievement's step (ID), a score request, a gift's result (CODE), a game request (PAYLOAD),
+	/// the achievements loaded, the phone's accounts or an OAuth token (TOKEN).
+	/// </summary>
+	public void Receive(string notification, string value)
+	{
+		switch (notification)
+		{
+		case "score":
+			string[] words = value.Split(' ');
+			SubmitScore(words[0], int.Parse(words[1]));
+			break;
+		case "achievement":
+			if (!achievements.ContainsKey(value)) achievements[value] = new GPAchievement { id = value, name = value };
+			achievements[value].currentSteps++;
+			dispatch(ACHIEVEMENT_UPDATED, new GP_GamesResult { isSuccess = true, achievementId = value, message = "steps " + achievements[value].currentSteps });
+			break;
+		case "request":
+			dispatch(SCORE_REQUEST_RECEIVED);
+			break;
+		case "gift":
+			dispatch(SEND_GIFT_RESULT_RECEIVED, new GooglePlayGiftRequestResult { code = value });
+			break;
+		case "pending":
+			pendingGameRequests.Add(new GPGameRequest { playload = value });
+			dispatch(PENDING_GAME_REQUEST_DETECTED);
+			break;
+		case "achievements":
+			dispatch(ACHIEVEMENTS_LOADED, new GooglePlayResult { isSuccess = true, message = achievements.Count + " achievements loaded" });
+			break;
+		case "accounts":
+			ActionAvailableDeviceAccountsLoaded?.Invoke(deviceGoogleAccountList.ToList());
+			break;
+		case "token":
+			loadedAuthToken = value;
+			ActionOAuthTokenLoaded?.Invoke(value);
+			break;
+		default:
+			throw new ArgumentException("no notification " + notification);
+		}
 	}
 }
 
@@ -321,7 +386,18 @@ public class AndroidDialog : EventDispatcher
 
 	public static AndroidDialog Create(string title, string message, string yes, string no)
 	{
+		Debug.Log("[dialog] " + title + " (" + yes + " / " + no + "): " + message.TrimEnd());
 		return new GameObject("AndroidDialog").AddComponent<AndroidDialog>();
+	}
+
+	/// <summary>
+	/// The player presses a button and the dialog closes.
+	/// </summary>
+	public void Answer(AndroidDialogResult result)
+	{
+		Destroy(gameObject);
+		OnComplete?.Invoke(result);
+		dispatch(COMPLETE_ACTION, result);
 	}
 }
 
@@ -329,6 +405,7 @@ public static class AN_PoupsProxy
 {
 	public static void showMessage(string title, string message)
 	{
+		Debug.Log("[pop-up] " + title + ": " + message);
 	}
 }
 

@@ -7,7 +7,7 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// Batting, dismissal, the menus, game over, home and the leaderboard button, played through the
+/// Batting, dismissal, the menus, game over, home, the leaderboard button and the Google Play screen, played through the
 /// example's scenes with typed commands. The engine's state is shared, so each test starts the game afresh.
 /// </summary>
 public class GameTests
@@ -49,6 +49,11 @@ public class GameTests
 	static bool Shown(string name)
 	{
 		return Engine.objects.First(o => o.name == name).activeSelf;
+	}
+
+	static string Avatar()
+	{
+		return Engine.objects.First(o => o.name == "avatar").GetComponent<Renderer>().material.mainTexture.name;
 	}
 
 	static Vector3 Flight()
@@ -231,5 +236,76 @@ public class GameTests
 		Assert.Equal(GPConnectionState.STATE_DISCONNECTED, GooglePlayConnection.state);
 		Assert.Equal("Disonnected", Text("playerLabel"));
 		Assert.Equal("Player Disonnected", Text("leaderboardPlayerLabel"));
+	}
+
+	[Fact]
+	public void TheGooglePlayScreenSignsInAndItsButtonTogglesThat()
+	{
+		Play("account ann@example.com", "load playThis");
+		Assert.Equal("ann(ann@example.com)", Text("playerLabel"));
+		Assert.Equal("ConnectionResul:  SUCCESS", SA_StatusBar.text);
+		Assert.Equal("ann's icon", Avatar());
+		Play("click ConncetButtonPress");
+		Assert.Equal("Player Diconnected", Text("playerLabel"));
+		Assert.Equal("own texture", Avatar());
+		Play("click ConncetButtonPress");
+		Assert.Equal("ann(ann@example.com)", Text("playerLabel"));
+		Assert.Equal("ann's icon", Avatar());
+	}
+
+	[Fact]
+	public void TheGooglePlayScreenSignsOutWhenOpenedSignedIn()
+	{
+		Play("account ann@example.com", "load _home", "load playThis");
+		Assert.Equal(GPConnectionState.STATE_DISCONNECTED, GooglePlayConnection.state);
+		Assert.Equal("Player Diconnected", Text("playerLabel"));
+	}
+
+	[Fact]
+	public void TheGooglePlayScreenShowsThePlayersScoreAndTheBoards()
+	{
+		Play("account ann@example.com", "load playThis");
+		GooglePlayManager.instance.SubmitScore("YOUR_LEADERBOARD_ID", 7);
+		Assert.Contains("[pop-up] leaderboard_best_scores  score: 7", Printed("click loadLeaderBoards"));
+		Assert.Equal("leaderboard_best_scores  score  7", SA_StatusBar.text);
+		Assert.Contains("[Google Play] leaderboard YOUR_LEADERBOARD_ID: ann 7", Printed("click showLeaderBoard"));
+		Assert.Contains("[Google Play] achievements: none", Printed("click showAchievementsUI"));
+	}
+
+	[Fact]
+	public void LoadingTheBoardsTellsOfAMissingBoardAndOfNobodySignedIn()
+	{
+		Play("account ann@example.com", "load playThis");
+		Assert.Contains("YOUR_LEADERBOARD_ID not found in leader boards list", Printed("click loadLeaderBoards"));
+		Play("click ConncetButtonPress");
+		Assert.Contains("[pop-up] Leader-Boards Loaded error: : sign-in required", Printed("click loadLeaderBoards"));
+		Assert.Equal("sign-in required", SA_StatusBar.text);
+	}
+
+	[Fact]
+	public void TheGooglePlayScreenShowsTheNotifications()
+	{
+		Play("load playThis", "account ann@example.com");
+		Assert.Contains("[dialog] Pending Gifts Detected", Printed("push pending bat"));
+		Assert.Contains("[pop-up] Gfit Accepted: bat is excepted", Printed("answer yes"));
+		Assert.Contains("[dialog] Accounts Loaded", Printed("push accounts"));
+		Play("answer yes");
+		Assert.Equal("ann(ann@example.com)", Text("playerLabel"));
+		Assert.Contains("[pop-up] Token Loaded: abc", Printed("push token abc"));
+		Play("push gift SUCCESS");
+		Assert.Equal("Gift Send Result:  SUCCESS", SA_StatusBar.text);
+		Play("push achievement YOUR_ACHIEVEMENT_ID");
+		Assert.Equal("Achievment Updated: Id: YOUR_ACHIEVEMENT_ID\n status: steps 1", SA_StatusBar.text);
+		Play("push score YOUR_LEADERBOARD_ID 7");
+		Assert.Equal("Score Submited:  7 to YOUR_LEADERBOARD_ID, best 7", SA_StatusBar.text);
+	}
+
+	[Fact]
+	public void ADialogAnsweredNoDoesNothing()
+	{
+		Play("load playThis", "account ann@example.com", "push pending bat");
+		Assert.DoesNotContain("[pop-up]", Printed("answer no"));
+		Play("push accounts", "answer no");
+		Assert.Equal(GPConnectionState.STATE_DISCONNECTED, GooglePlayConnection.state);
 	}
 }
