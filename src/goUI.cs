@@ -20,20 +20,30 @@ public class goUI : MonoBehaviour {
 				score = PlayerPrefs.GetInt("tSScore");
 				scoreVR = score + scoreSet;
 				PlayerPrefs.SetInt("tSScore", scoreVR); 
-				// Shows the round's score as read, before the increment below.
 				scoreLabel.text=string.Empty + scoreSet;
 
 				// The listener is registered before submitting so the score_submited result
 				// reaches OnScoreSubmited.
 				SA_Singleton<GooglePlayManager>.instance.addEventListener("score_submited", OnScoreSubmited);
 				if(GooglePlayConnection.state == GPConnectionState.STATE_CONNECTED) {
-						scoreSet++;
 						SA_Singleton<GooglePlayManager>.instance.SubmitScore(LEADERBOARD_NAME, scoreSet);
 				} else {
+						// The score is submitted once the connection result arrives.
+						GooglePlayConnection.ActionConnectionResultReceived += ActionConnectionResultReceived;
 						SA_Singleton<GooglePlayConnection>.instance.connect();
-						scoreSet++;
-						SA_Singleton<GooglePlayManager>.instance.SubmitScore(LEADERBOARD_NAME, scoreSet);
 				}
+		}
+
+		void OnDestroy() {
+				if(!SA_Singleton<GooglePlayManager>.IsDestroyed) {
+						SA_Singleton<GooglePlayManager>.instance.removeEventListener("score_submited", OnScoreSubmited);
+				}
+				GooglePlayConnection.ActionConnectionResultReceived -= ActionConnectionResultReceived;
+		}
+
+		private void ActionConnectionResultReceived(GooglePlayConnectionResult result) {
+				GooglePlayConnection.ActionConnectionResultReceived -= ActionConnectionResultReceived;
+				SA_Singleton<GooglePlayManager>.instance.SubmitScore(LEADERBOARD_NAME, scoreSet);
 		}
 
 		private void OnScoreSubmited(CEvent e) {

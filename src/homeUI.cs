@@ -56,6 +56,12 @@ public class homeUI : MonoBehaviour {
 				tScoreLable.text=string.Empty + tScore;
 		}
 		
+		void OnDestroy() {
+				if(!SA_Singleton<GooglePlayConnection>.IsDestroyed) {
+						SA_Singleton<GooglePlayConnection>.instance.removeEventListener("player_connected", OnPlayerConnected);
+				}
+		}
+		
 		private void OnPlayerConnected() {
 				playerLabel.text = SA_Singleton<GooglePlayManager>.instance.player.name;
 		}

@@ -15,6 +15,12 @@ public class loadLeader : MonoBehaviour {
 
 				SA_Singleton<GooglePlayConnection>.instance.connect();
 		}
+
+		void OnDestroy() {
+				if(!SA_Singleton<GooglePlayConnection>.IsDestroyed) {
+						SA_Singleton<GooglePlayConnection>.instance.removeEventListener("player_connected", OnPlayerConnected);
+				}
+		}
 		
 		private void OnPlayerConnected() {
 				playerLabel.text = SA_Singleton<GooglePlayManager>.instance.player.name;

@@ -74,6 +74,7 @@ public class playThis : MonoBehaviour {
 		if(!SA_Singleton<GooglePlayManager>.IsDestroyed) {
 			SA_Singleton<GooglePlayManager>.instance.removeEventListener(GooglePlayManager.ACHIEVEMENT_UPDATED, OnAchievementUpdated);
 			SA_Singleton<GooglePlayManager>.instance.removeEventListener(GooglePlayManager.SCORE_SUBMITED,  OnScoreSubmited);
+			SA_Singleton<GooglePlayManager>.instance.removeEventListener(GooglePlayManager.SCORE_REQUEST_RECEIVED,  OnScoreUpdated);
 			SA_Singleton<GooglePlayManager>.instance.removeEventListener(GooglePlayManager.SEND_GIFT_RESULT_RECEIVED,  OnGiftResult);
 			SA_Singleton<GooglePlayManager>.instance.removeEventListener(GooglePlayManager.PENDING_GAME_REQUEST_DETECTED,  OnPendingGiftsDetected);
 			SA_Singleton<GooglePlayManager>.instance.removeEventListener(GooglePlayManager.GAME_REQUSTES_ACCEPTED,  OnGameRequestAccepted);
@@ -301,8 +302,10 @@ public class playThis : MonoBehaviour {
 	private void SighDialogComplete(AndroidDialogResult res) {
 		switch(res) {
 		case AndroidDialogResult.YES:
-			// Signs in with the first stored account, so the list must hold at least one entry.
-			SA_Singleton<GooglePlayConnection>.instance.connect(SA_Singleton<GooglePlayManager>.instance.deviceGoogleAccountList[0]);
+			// Signs in with the first stored account, if the device holds one.
+			if(SA_Singleton<GooglePlayManager>.instance.deviceGoogleAccountList.Count > 0) {
+				SA_Singleton<GooglePlayConnection>.instance.connect(SA_Singleton<GooglePlayManager>.instance.deviceGoogleAccountList[0]);
+			}
 			break;
 		}
 		

@@ -41,9 +41,14 @@ public class GameTests
 		return printed.ToString();
 	}
 
+	static UILabel Label(string name)
+	{
+		return Engine.objects.First(o => o.name == name).GetComponent<UILabel>();
+	}
+
 	static string Text(string name)
 	{
-		return Engine.objects.First(o => o.name == name).GetComponent<UILabel>().text;
+		return Label(name).text;
 	}
 
 	static bool Shown(string name)
@@ -183,7 +188,7 @@ public class GameTests
 		Play("account ann@example.com", "load _home", "click loadGame", "click gameStart", "enter Ground4", "wait 6", "enter Keeper", "wait 3");
 		Assert.Equal("4", Text("scoreLabel"));
 		Assert.Equal(4, PlayerPrefs.GetInt("tSScore"));
-		Assert.Equal("Score Submited:  5 to leaderboard_best_scores, best 5", Text("debugLabel"));
+		Assert.Equal("Score Submited:  4 to leaderboard_best_scores, best 4", Text("debugLabel"));
 		Play("click gameReplay");
 		Assert.Equal("_game", Engine.level);
 	}
@@ -221,21 +226,30 @@ public class GameTests
 	}
 
 	[Fact]
-	public void ASubmitWithNobodySignedInFails()
+	public void ASubmitWaitsForTheSignInAndFailsWithNobodySignedIn()
 	{
 		PlayerPrefs.SetInt("tempScore", 3);
 		Play("load _over");
-		Assert.Equal("Score Submited:  sign-in required", Text("debugLabel"));
+		UILabel left = Label("debugLabel");
+		Assert.Equal("Score Submited:  sign-in required", left.text);
 		Assert.Equal(3, PlayerPrefs.GetInt("tSScore"));
+		Play("account ann@example.com", "load _over");
+		Assert.Equal("Score Submited:  3 to leaderboard_best_scores, best 3", Text("debugLabel"));
+		Assert.Equal("Score Submited:  sign-in required", left.text);
 	}
 
 	[Fact]
-	public void AConnectWithNoSuchAccountFailsAndLeavesTheLabel()
+	public void AConnectWithNoSuchAccountFailsAndLeavesTheLabelsOfAScreenLeft()
 	{
 		Play("wait 1");
 		Assert.Equal(GPConnectionState.STATE_DISCONNECTED, GooglePlayConnection.state);
-		Assert.Equal("Disonnected", Text("playerLabel"));
-		Assert.Equal("Player Disonnected", Text("leaderboardPlayerLabel"));
+		UILabel player = Label("playerLabel"), button = Label("leaderboardPlayerLabel");
+		Assert.Equal("Disonnected", player.text);
+		Assert.Equal("Player Disonnected", button.text);
+		Play("account ann@example.com", "load _home");
+		Assert.Equal("ann", Text("playerLabel"));
+		Assert.Equal("Disonnected", player.text);
+		Assert.Equal("Player Disonnected", button.text);
 	}
 
 	[Fact]
