@@ -147,8 +147,8 @@ public class playThis : MonoBehaviour {
 	private void OnAchievementsLoaded(CEvent e) {
 		SA_Singleton<GooglePlayManager>.instance.removeEventListener(GooglePlayManager.ACHIEVEMENTS_LOADED,  OnAchievementsLoaded);
 		
-		GooglePlayResult galnenix_result = e.data as GooglePlayResult;
-		if(galnenix_result.isSuccess) {
+		GooglePlayResult result = e.data as GooglePlayResult;
+		if(result.isSuccess) {
 			foreach(string aId in SA_Singleton<GooglePlayManager>.instance.achievements.Keys) {
 				GPAchievement ach = SA_Singleton<GooglePlayManager>.instance.GetAchievement(aId);
 				Debug.Log(ach.id);
@@ -162,8 +162,8 @@ public class playThis : MonoBehaviour {
 			SA_StatusBar.text = "Total Achievement: " + SA_Singleton<GooglePlayManager>.instance.achievements.Count.ToString();
 			AN_PoupsProxy.showMessage("Achievments Loaded",  "Total Achievements: " + SA_Singleton<GooglePlayManager>.instance.achievements.Count.ToString());
 		} else {
-			SA_StatusBar.text = galnenix_result.message;
-			AN_PoupsProxy.showMessage("Achievments Loaded error: ",  galnenix_result.message);
+			SA_StatusBar.text = result.message;
+			AN_PoupsProxy.showMessage("Achievments Loaded error: ",  result.message);
 		}
 	}
 
@@ -187,8 +187,8 @@ public class playThis : MonoBehaviour {
 		SA_Singleton<GooglePlayManager>.instance.removeEventListener(GooglePlayManager.LEADERBOARD_DATA_LOADED,  OnLeaderBoardsLoaded);
 		
 		// The cast yields null if the event data is not a GooglePlayResult.
-		GooglePlayResult galnenix_result = e.data as GooglePlayResult;
-		if(galnenix_result.isSuccess) {
+		GooglePlayResult result = e.data as GooglePlayResult;
+		if(result.isSuccess) {
 			
 			
 			// If the board is missing from the loaded list, show a message and return early, which
@@ -202,8 +202,8 @@ public class playThis : MonoBehaviour {
 			SA_StatusBar.text = "leaderboard_best_scores  score  " + SA_Singleton<GooglePlayManager>.instance.GetLeaderBoard(LEADERBOARD_ID).GetCurrentPlayerScore(GPBoardTimeSpan.ALL_TIME, GPCollectionType.GLOBAL).score.ToString();
 			AN_PoupsProxy.showMessage("leaderboard_best_scores  score",  SA_Singleton<GooglePlayManager>.instance.GetLeaderBoard(LEADERBOARD_ID).GetCurrentPlayerScore(GPBoardTimeSpan.ALL_TIME, GPCollectionType.GLOBAL).score.ToString());
 		} else {
-			SA_StatusBar.text = galnenix_result.message;
-			AN_PoupsProxy.showMessage("Leader-Boards Loaded error: ",  galnenix_result.message);
+			SA_StatusBar.text = result.message;
+			AN_PoupsProxy.showMessage("Leader-Boards Loaded error: ",  result.message);
 		}
 		
 		UpdateBoardInfo();
@@ -217,8 +217,8 @@ public class playThis : MonoBehaviour {
 	}
 
 	private void OnScoreSubmited(CEvent e) {		
-		GooglePlayResult galnenix_result = e.data as GooglePlayResult;
-		SA_StatusBar.text = "Score Submited:  " + galnenix_result.message;
+		GooglePlayResult result = e.data as GooglePlayResult;
+		SA_StatusBar.text = "Score Submited:  " + result.message;
 	}
 	
 	private void OnScoreUpdated() {
@@ -252,8 +252,8 @@ public class playThis : MonoBehaviour {
 	//---------------------------------------
 	
 	private void OnGiftResult(CEvent e) {
-		GooglePlayGiftRequestResult galnenix_result = e.data as GooglePlayGiftRequestResult;
-		SA_StatusBar.text = "Gift Send Result:  " + galnenix_result.code.ToString();
+		GooglePlayGiftRequestResult result = e.data as GooglePlayGiftRequestResult;
+		SA_StatusBar.text = "Gift Send Result:  " + result.code.ToString();
 		
 	}
 	
