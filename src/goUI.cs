@@ -24,7 +24,7 @@ public class goUI : MonoBehaviour {
 
 				// The listener is registered before submitting so the score_submited result
 				// reaches OnScoreSubmited.
-				SA_Singleton<GooglePlayManager>.instance.addEventListener("score_submited", OnScoreSubmited);
+				SA_Singleton<GooglePlayManager>.instance.addEventListener(GooglePlayManager.SCORE_SUBMITED, OnScoreSubmited);
 				if(GooglePlayConnection.state == GPConnectionState.STATE_CONNECTED) {
 						SA_Singleton<GooglePlayManager>.instance.SubmitScore(LEADERBOARD_NAME, scoreSet);
 				} else {
@@ -36,7 +36,7 @@ public class goUI : MonoBehaviour {
 
 		void OnDestroy() {
 				if(!SA_Singleton<GooglePlayManager>.IsDestroyed) {
-						SA_Singleton<GooglePlayManager>.instance.removeEventListener("score_submited", OnScoreSubmited);
+						SA_Singleton<GooglePlayManager>.instance.removeEventListener(GooglePlayManager.SCORE_SUBMITED, OnScoreSubmited);
 				}
 				GooglePlayConnection.ActionConnectionResultReceived -= ActionConnectionResultReceived;
 		}

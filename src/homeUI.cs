@@ -28,7 +28,7 @@ public class homeUI : MonoBehaviour {
 				
 				// The listener is added before connect() so a connection that finishes later still
 				// replaces the "Disonnected" text.
-				SA_Singleton<GooglePlayConnection>.instance.addEventListener("player_connected", OnPlayerConnected);
+				SA_Singleton<GooglePlayConnection>.instance.addEventListener(GooglePlayConnection.PLAYER_CONNECTED, OnPlayerConnected);
 				playerLabel.text = "Disonnected";
 				// bootO stays 0 only until this block sets it to 1, so the running total is reset
 				// to zero on the first launch only.
@@ -58,7 +58,7 @@ public class homeUI : MonoBehaviour {
 		
 		void OnDestroy() {
 				if(!SA_Singleton<GooglePlayConnection>.IsDestroyed) {
-						SA_Singleton<GooglePlayConnection>.instance.removeEventListener("player_connected", OnPlayerConnected);
+						SA_Singleton<GooglePlayConnection>.instance.removeEventListener(GooglePlayConnection.PLAYER_CONNECTED, OnPlayerConnected);
 				}
 		}
 		

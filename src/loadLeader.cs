@@ -10,7 +10,7 @@ public class loadLeader : MonoBehaviour {
 
 		// The listener is added before connect() so the player's name replaces the disconnected
 		// text once connected.
-		SA_Singleton<GooglePlayConnection>.instance.addEventListener("player_connected", OnPlayerConnected);
+		SA_Singleton<GooglePlayConnection>.instance.addEventListener(GooglePlayConnection.PLAYER_CONNECTED, OnPlayerConnected);
 				playerLabel.text = "Player Disonnected";
 
 				SA_Singleton<GooglePlayConnection>.instance.connect();
@@ -18,7 +18,7 @@ public class loadLeader : MonoBehaviour {
 
 		void OnDestroy() {
 				if(!SA_Singleton<GooglePlayConnection>.IsDestroyed) {
-						SA_Singleton<GooglePlayConnection>.instance.removeEventListener("player_connected", OnPlayerConnected);
+						SA_Singleton<GooglePlayConnection>.instance.removeEventListener(GooglePlayConnection.PLAYER_CONNECTED, OnPlayerConnected);
 				}
 		}
 		
