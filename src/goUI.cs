@@ -7,8 +7,8 @@ public class goUI : MonoBehaviour {
 	private const string LEADERBOARD_ID = "YOUR_LEADERBOARD_ID";
 	private int scoreTD;
 	private int score;
-	private int scoreVR;
-	private int scoreSet;
+	private int totalScore;
+	private int inningsScore;
 	public UILabel scoreLabel;
 	public UILabel debugLabel;
 	
@@ -16,17 +16,17 @@ public class goUI : MonoBehaviour {
 	{
 				// tempScore is this round's score. Adding it to tSScore on every load of this
 				// screen grows the saved running total.
-				scoreSet = PlayerPrefs.GetInt("tempScore");
+				inningsScore = PlayerPrefs.GetInt("tempScore");
 				score = PlayerPrefs.GetInt("tSScore");
-				scoreVR = score + scoreSet;
-				PlayerPrefs.SetInt("tSScore", scoreVR); 
-				scoreLabel.text=string.Empty + scoreSet;
+				totalScore = score + inningsScore;
+				PlayerPrefs.SetInt("tSScore", totalScore); 
+				scoreLabel.text=string.Empty + inningsScore;
 
 				// The listener is registered before submitting so the score_submited result
 				// reaches OnScoreSubmited.
 				SA_Singleton<GooglePlayManager>.instance.addEventListener(GooglePlayManager.SCORE_SUBMITED, OnScoreSubmited);
 				if(GooglePlayConnection.state == GPConnectionState.STATE_CONNECTED) {
-						SA_Singleton<GooglePlayManager>.instance.SubmitScore(LEADERBOARD_NAME, scoreSet);
+						SA_Singleton<GooglePlayManager>.instance.SubmitScore(LEADERBOARD_NAME, inningsScore);
 				} else {
 						// The score is submitted once the connection result arrives.
 						GooglePlayConnection.ActionConnectionResultReceived += ActionConnectionResultReceived;
@@ -43,7 +43,7 @@ public class goUI : MonoBehaviour {
 
 		private void ActionConnectionResultReceived(GooglePlayConnectionResult result) {
 				GooglePlayConnection.ActionConnectionResultReceived -= ActionConnectionResultReceived;
-				SA_Singleton<GooglePlayManager>.instance.SubmitScore(LEADERBOARD_NAME, scoreSet);
+				SA_Singleton<GooglePlayManager>.instance.SubmitScore(LEADERBOARD_NAME, inningsScore);
 		}
 
 		private void OnScoreSubmited(CEvent e) {
