@@ -24,9 +24,9 @@ public class GameController : MonoBehaviour
 		StartCoroutine(FlashReset ());
 		// The int Random.Range excludes its upper bound, giving 0 to 4, one index for each of the
 		// five messages.
-		int randomlvl = Random.Range(0, 5);
+		int outIndex = Random.Range(0, 5);
 		string[] outsMessages = new string[5] {"Bowled", "Keeper Caught", "Leg Before Wicket", "Run Out", "Stumped"};
-		sendRandOut = outsMessages[randomlvl];
+		sendRandOut = outsMessages[outIndex];
 		// Cleared at the start of each innings; written again only when a dismissal ends it.
 		PlayerPrefs.SetInt ("tempScore", 0);
 	}
