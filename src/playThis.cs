@@ -296,10 +296,10 @@ public class playThis : MonoBehaviour {
 		
 		
 		AndroidDialog dialog = AndroidDialog.Create("Accounts Loaded", content, "Sign With Fitst one", "Do Nothing");
-		dialog.OnComplete += SighDialogComplete;
+		dialog.OnComplete += SignDialogComplete;
 	}
 	
-	private void SighDialogComplete(AndroidDialogResult res) {
+	private void SignDialogComplete(AndroidDialogResult res) {
 		switch(res) {
 		case AndroidDialogResult.YES:
 			// Signs in with the first stored account, if the device holds one.
