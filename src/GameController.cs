@@ -11,7 +11,7 @@ public class GameController : MonoBehaviour
 
 	private int score;
 	private int killValue;
-	private string sendRandOut;
+	private string outMessage;
 	private bool completed;
 	private int tempScore;
 
@@ -26,7 +26,7 @@ public class GameController : MonoBehaviour
 		// five messages.
 		int outIndex = Random.Range(0, 5);
 		string[] outsMessages = new string[5] {"Bowled", "Keeper Caught", "Leg Before Wicket", "Run Out", "Stumped"};
-		sendRandOut = outsMessages[outIndex];
+		outMessage = outsMessages[outIndex];
 		// Cleared at the start of each innings; written again only when a dismissal ends it.
 		PlayerPrefs.SetInt ("tempScore", 0);
 	}
@@ -38,7 +38,7 @@ public class GameController : MonoBehaviour
 		// the innings.
 		if(newScoreValue == 99)
 		{
-			myFLable.text = sendRandOut;
+			myFLable.text = outMessage;
 			StartCoroutine(FlashReset ());
 			StartCoroutine(LoadAfterSecond());
 		}
